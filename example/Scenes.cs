@@ -181,7 +181,7 @@ public static class Scenes
 		Sound("crash_sound");
 	}
 
-	/// <summary>Ground at y -21; the finish at x 0, a box at 6, its slot at 14 with the slot's
+	/// <summary>The finish at x 0, a box at 4, its slot at 8.5 with the slot's
 	/// anchor under it, three stars, an obstacle on the left, markers at -50 and 100.</summary>
 	static void Level()
 	{
@@ -191,7 +191,6 @@ public static class Scenes
 		var pulse = finish.AddComponent<Tween>();
 		pulse.scale = new Vector3(3.6f, 1.2f, 1);
 		pulse.time = 0.5f;
-		Box(Sized(Shape("terrain", null, 50, -23, true), 300, 4), false);
 		Box(Sized(Shape("solid", null, -8, -17, true), 4, 6), false);
 
 		GameObject box = Shape("box", null, 4, -20.5f, true, "Box");

@@ -9,6 +9,12 @@ public class LevelTests
 
 	static Vector3 Heli { get { return Play.At("heli"); } }
 
+	// The legs of level 1's one plain layout, flown from the start of the level.
+	static Play ToBox(Play play) { return play.Hover(4, -17.6f, 250); }
+	static Play ToSlot(Play play) { return play.Hover(8.5f, -17.6f, 150); }
+	static Play ToFinish(Play play) { return play.Hover(1, -18.3f, 200); }
+	static Play IntoObstacle(Play play) { return play.Hover(-9, -17, 200); }
+
 	[Fact]
 	public void LevelStart_PlacesItemsShowsKeysAndLetsTheHelicopterGo()
 	{
@@ -138,6 +144,191 @@ public class LevelTests
 			Assert.True(play.Until(() => Play.Find("heli_side") != null, 60));
 			play.Run("wait 10");
 			Assert.Equal(179.9f, Play.Find("rotatepoint").transform.localEulerAngles.y, 2);
+		}
+	}
+
+	[Fact]
+	public void Hook_SlackensNearTheBoxTakesItAndDrawsTheCable()
+	{
+		using (var play = new Play())
+		{
+			play.Run(Play.Level1);
+			helicopter heli = Play.Find("heli").GetComponent<helicopter>();
+			Assert.True(play.Until(() => heli.tros.maxDistance == 9.5f * k, 60));
+			ToBox(play);
+			Assert.Equal(1, play.Count("sound get_sound"));
+			HingeJoint hinge = Play.Find("box").hingeJoint;
+			Assert.Equal(Play.Find("kruk").rigidbody, hinge.connectedBody);
+			Assert.False(Play.Shown("kruk"));
+			Assert.True(Play.Shown("kruk3_b"));
+			Assert.Equal(Play.At("box"), Play.Find("kruk3_b").GetComponent<LineRenderer>().positions[0]);
+		}
+	}
+
+	[Fact]
+	public void Hook_FarFromTheBoxTheCableIsPulledIn()
+	{
+		using (var play = new Play())
+		{
+			IntoObstacle(play.Run(Play.Level1));
+			Assert.Equal(0, Play.Find("heli").GetComponent<helicopter>().tros.maxDistance);
+			Assert.Equal(Heli, Play.At("kruk"));
+		}
+	}
+
+	[Fact]
+	public void Hook_DropsABoxThatSwingsAboveTheHelicopter()
+	{
+		using (var play = new Play())
+		{
+			ToBox(play.Run(Play.Level1)).Run("wait 50");
+			Play.Find("heli").transform.position = Play.At("box");
+			play.Run("wait 3");
+			Assert.Null(Play.Find("box").hingeJoint);
+			Assert.True(Play.Shown("kruk"));
+			Assert.False(Play.Shown("kruk3_b"));
+			Assert.EndsWith("sound electro_sound\n", play.Output);
+		}
+	}
+
+	[Fact]
+	public void Place_BoxSnapsIntoTheLastSlotAndTheBackArrowShows()
+	{
+		using (var play = new Play())
+		{
+			ToBox(play.Run(Play.Level1));
+			Rigidbody anchor = Play.Find("anchor").rigidbody;
+			Vector3 slot = Play.At("box_in");
+			ToSlot(play);
+			Assert.Equal(2, play.Count("sound get_sound"));
+			Assert.Null(Play.Find("box_in"));
+			Assert.Equal(anchor, Play.Find("box").GetComponent<FixedJoint>().connectedBody);
+			Assert.Equal(slot, Play.At("box"));
+			Assert.Equal(new[] { false, true, false, true }, new[] { "box", "box_g", "glow2", "glow3" }.Select(Play.Shown));
+			Assert.Equal("box", Play.Find("box").tag == "Untagged" ? "box" : "tagged");
+			Assert.True(Play.Shown("arrow_back"));
+		}
+	}
+
+	[Fact]
+	public void Place_NotTheLastSlotLeavesTheBackArrowHidden()
+	{
+		using (var play = new Play())
+		{
+			ToBox(play.Run(Play.Level1));
+			new GameObject("far_slot").tag = "Box_in";
+			ToSlot(play);
+			Assert.Null(Play.Find("box_in"));
+			Assert.False(Play.Shown("arrow_back"));
+		}
+	}
+
+	[Fact]
+	public void Place_SlotOfAnotherHeightDoesNotTakeTheBox()
+	{
+		using (var play = new Play())
+		{
+			ToBox(play.Run(Play.Level1));
+			Play.Find("box_in").GetComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(1, 2, 1));
+			ToSlot(play);
+			Assert.NotNull(Play.Find("box_in"));
+			Assert.NotNull(Play.Find("box").hingeJoint);
+		}
+	}
+
+	[Fact]
+	public void Stars_ANearStarSoundsFadesGrowsAndHides()
+	{
+		using (var play = new Play())
+		{
+			play.Run(Play.Level1 + ";wait 40;key UpArrow 25");
+			Assert.True(play.Until(() => play.Output.Contains("sound star_sound"), 100));
+			play.Run("wait 5");
+			GameObject star = GameObject.FindGameObjectsWithTag("Bonus").First(s => s.renderer.material.color.a < 1);
+			play.Run("wait 50");
+			Assert.Equal(0, star.renderer.material.color.a);
+			Assert.Equal(new Vector3(50, 50, 1), star.transform.localScale);
+			Assert.False(star.renderer.enabled);
+			Assert.False(star.animation.isPlaying);
+		}
+	}
+
+	static int Glows()
+	{
+		return new[] { "star_glow_1", "star_glow_2", "star_glow_3" }.Count(Play.Shown);
+	}
+
+	[Fact]
+	public void Finish_ShowsTheCompleteScreenSavesTheScoreAndFadesTheRotor()
+	{
+		using (var play = new Play())
+		{
+			ToSlot(ToBox(play.Run(Play.Level1)));
+			Assert.False(Play.Shown("complete"));
+			ToFinish(play);
+			Assert.Equal(1, play.Count("sound win_sound"));
+			Assert.True(Play.Shown("complete"));
+			Assert.False(Play.Shown("corner"));
+			Assert.Equal(2, Glows());
+			Assert.Equal(1, PlayerPrefs.GetInt("played_levels"));
+			Assert.Equal(2 / 3f, PlayerPrefs.GetFloat("level_score_1"), 4);
+			play.Run("wait 60");
+			Assert.Equal(0, Play.Find("rotor_sound").audio.volume);
+		}
+	}
+
+	[Theory]
+	[InlineData(false, 3)]
+	[InlineData(true, 0)]
+	public void Finish_StarGlowsFollowTheShareOfStarsTaken(bool noneTaken, int glows)
+	{
+		using (var play = new Play())
+		{
+			play.Run(Play.Level1);
+			foreach (GameObject star in GameObject.FindGameObjectsWithTag("Bonus"))
+			{
+				star.renderer.enabled = noneTaken;
+				star.transform.position = new Vector3(0, 100, 0);
+			}
+			ToFinish(ToSlot(ToBox(play)));
+			Assert.Equal(glows, Glows());
+		}
+	}
+
+	[Fact]
+	public void Finish_PlayedLevelsNeverGoDown()
+	{
+		using (var play = new Play("played_levels int 5"))
+		{
+			ToFinish(ToSlot(ToBox(play.Run(Play.Level1))));
+			Assert.True(Play.Shown("complete"));
+			Assert.Equal(5, PlayerPrefs.GetInt("played_levels"));
+		}
+	}
+
+	[Fact]
+	public void Crash_SparksDamageThenExplosionAndRetryPanelOnce()
+	{
+		using (var play = new Play())
+		{
+			IntoObstacle(play.Run(Play.Level1));
+			Assert.True(play.Until(() => Play.Store.damage > 10, 200));
+			Assert.True(Play.Shown("iskry"));
+			Assert.Contains("sound electro_sound", play.Output);
+			Assert.InRange(Play.Find("heli").GetComponent<LineRenderer>().positions.Length, 1, 14);
+			Assert.True(play.Until(() => Play.Store.damage == 1000, 100));
+			play.Run("wait 10");
+			Assert.True(Play.Shown("explosion"));
+			Assert.True(Play.Shown("heli_destroy_3"));
+			Assert.False(Play.Find("heli_destroy_3").rigidbody.isKinematic);
+			Assert.True(Heli.y > 90);
+			Assert.False(Play.Shown("renew"));
+			play.Run("wait 180");
+			Assert.Null(Play.Find("Helicopter"));
+			Assert.True(Play.Shown("renew") && Play.Shown("tomenu") && Play.Shown("corner"));
+			Assert.Equal(0.2f, Play.Alpha("next"));
+			Assert.Equal(0, Play.Find("moved").transform.localPosition.x);
+			Assert.Equal(1, play.Count("sound crash_sound"));
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Test helper: one run of the game from the start (the example's host and scenes) on its own
 // PlayerPrefs file, driven by the host's commands.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,11 +13,6 @@ sealed class Play : IDisposable
 {
 	/// <summary>From the title to level 1, a few frames after it loads.</summary>
 	public const string Level1 = "wait 60;tap 700,400;wait 60;tap but_lev_1;wait 40";
-	/// <summary>Flights from the start of level 1, after the helicopter is let go.</summary>
-	public const string ToBox = "wait 40;key UpArrow 25;key RightArrow 100;wait 100";
-	public const string ToSlot = "key UpArrow 10;key RightArrow 100;wait 100";
-	public const string ToFinish = "key UpArrow 15;key LeftArrow 150;wait 50";
-	public const string IntoObstacle = "wait 40;key UpArrow 25;key LeftArrow 150";
 
 	readonly string prefs = Path.GetTempFileName();
 	readonly StringWriter output = new StringWriter();
@@ -54,6 +50,19 @@ sealed class Play : IDisposable
 			host.Frames(1);
 		}
 		return condition();
+	}
+
+	/// <summary>Flies toward (x, y) for the frames as a player would: tilt to steer, the up key
+	/// when too low.</summary>
+	public Play Hover(float x, float y, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Rigidbody heli = Find("heli").rigidbody;
+			float tilt = Mathf.Clamp((x - heli.transform.position.x - heli.velocity.x) * 0.2f, -0.3f, 0.3f);
+			Run("tilt " + tilt.ToString(CultureInfo.InvariantCulture) + ";" + (heli.transform.position.y < y ? "key UpArrow" : "wait"));
+		}
+		return Run("tilt 0");
 	}
 
 	public string Output { get { return output.ToString(); } }

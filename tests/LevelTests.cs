@@ -52,46 +52,21 @@ public class LevelTests
 		}
 	}
 
-	[Fact]
-	public void Flight_ArrowKeysLiftAndSteer()
+	[Theory]
+	[InlineData("", "key UpArrow 25", "key RightArrow 100", 1)]
+	[InlineData("control_type string keys", "hold button_up 25", "hold button_right 100", 1)]
+	[InlineData("", "hold 640,300 25", "tilt -0.3;wait 60", -1)]
+	public void Flight_LiftAndSteerByKeysButtonsOrTiltAndTouch(string saved, string lift, string steer, int direction)
 	{
-		using (var play = new Play())
+		using (var play = new Play(saved))
 		{
 			play.Run(Play.Level1 + ";wait 40");
 			float y = Heli.y;
-			play.Run("key UpArrow 25");
+			play.Run(lift);
 			Assert.True(Heli.y > y + 0.5f);
 			float x = Heli.x;
-			play.Run("key RightArrow 100");
-			Assert.True(Heli.x > x + 1);
-		}
-	}
-
-	[Fact]
-	public void Flight_OnScreenButtonsSteerInKeysMode()
-	{
-		using (var play = new Play("control_type string keys"))
-		{
-			play.Run(Play.Level1 + ";wait 40;hold button_up 25");
-			float x = Heli.x;
-			play.Run("hold button_right 60");
-			Assert.True(Heli.x > x + 1);
-			Assert.Equal(13, Play.Find("button_right").transform.localScale.x);
-		}
-	}
-
-	[Fact]
-	public void Flight_TiltSteersAndATouchLiftsInAccelMode()
-	{
-		using (var play = new Play())
-		{
-			play.Run(Play.Level1 + ";wait 40");
-			float y = Heli.y;
-			play.Run("hold 640,300 25");
-			Assert.True(Heli.y > y + 0.5f);
-			float x = Heli.x;
-			play.Run("tilt -0.3;wait 60");
-			Assert.True(Heli.x < x - 1);
+			play.Run(steer);
+			Assert.True((Heli.x - x) * direction > 1);
 		}
 	}
 

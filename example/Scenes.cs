@@ -181,8 +181,8 @@ public static class Scenes
 		Sound("crash_sound");
 	}
 
-	/// <summary>The finish at x 0, a box at 4, its slot at 8.5 with the slot's
-	/// anchor under it, three stars, an obstacle on the left, markers at -50 and 100.</summary>
+	/// <summary>The finish at x 0, a box at 4, its slot at 8.5 with the slot's anchor under it,
+	/// three stars, an obstacle on the left, the markers at -50 and 100.</summary>
 	static void Level()
 	{
 		Make("left", null, -50, 0);

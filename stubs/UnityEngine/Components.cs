@@ -157,7 +157,7 @@ namespace UnityEngine
 	public class Joint : Component
 	{
 		Rigidbody connected;
-		protected Vector3 offset;
+		Vector3 offset;
 
 		public Rigidbody connectedBody
 		{

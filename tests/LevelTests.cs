@@ -9,12 +9,6 @@ public class LevelTests
 
 	static Vector3 Heli { get { return Play.At("heli"); } }
 
-	// The legs of level 1's one plain layout, flown from the start of the level.
-	static Play ToBox(Play play) { return play.Hover(4, -17.6f, 250); }
-	static Play ToSlot(Play play) { return play.Hover(8.5f, -17.6f, 150); }
-	static Play ToFinish(Play play) { return play.Hover(1, -18.3f, 200); }
-	static Play IntoObstacle(Play play) { return play.Hover(-9, -17, 200); }
-
 	[Fact]
 	public void LevelStart_PlacesItemsShowsKeysAndLetsTheHelicopterGo()
 	{
@@ -130,7 +124,7 @@ public class LevelTests
 			play.Run(Play.Level1);
 			helicopter heli = Play.Find("heli").GetComponent<helicopter>();
 			Assert.True(play.Until(() => heli.tros.maxDistance == 9.5f * k, 60));
-			ToBox(play);
+			play.ToBox();
 			Assert.Equal(1, play.Count("sound get_sound"));
 			HingeJoint hinge = Play.Find("box").hingeJoint;
 			Assert.Equal(Play.Find("kruk").rigidbody, hinge.connectedBody);
@@ -145,7 +139,7 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			IntoObstacle(play.Run(Play.Level1));
+			play.Run(Play.Level1).IntoObstacle();
 			Assert.Equal(0, Play.Find("heli").GetComponent<helicopter>().tros.maxDistance);
 			Assert.Equal(Heli, Play.At("kruk"));
 		}
@@ -156,7 +150,7 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			ToBox(play.Run(Play.Level1)).Run("wait 50");
+			play.Run(Play.Level1).ToBox().Run("wait 50");
 			Play.Find("heli").transform.position = Play.At("box");
 			play.Run("wait 3");
 			Assert.Null(Play.Find("box").hingeJoint);
@@ -171,10 +165,10 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			ToBox(play.Run(Play.Level1));
+			play.Run(Play.Level1).ToBox();
 			Rigidbody anchor = Play.Find("anchor").rigidbody;
 			Vector3 slot = Play.At("box_in");
-			ToSlot(play);
+			play.ToSlot();
 			Assert.Equal(2, play.Count("sound get_sound"));
 			Assert.Null(Play.Find("box_in"));
 			Assert.Equal(anchor, Play.Find("box").GetComponent<FixedJoint>().connectedBody);
@@ -190,9 +184,9 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			ToBox(play.Run(Play.Level1));
+			play.Run(Play.Level1).ToBox();
 			new GameObject("far_slot").tag = "Box_in";
-			ToSlot(play);
+			play.ToSlot();
 			Assert.Null(Play.Find("box_in"));
 			Assert.False(Play.Shown("arrow_back"));
 		}
@@ -203,9 +197,9 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			ToBox(play.Run(Play.Level1));
+			play.Run(Play.Level1).ToBox();
 			Play.Find("box_in").GetComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(1, 2, 1));
-			ToSlot(play);
+			play.ToSlot();
 			Assert.NotNull(Play.Find("box_in"));
 			Assert.NotNull(Play.Find("box").hingeJoint);
 		}
@@ -238,9 +232,9 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			ToSlot(ToBox(play.Run(Play.Level1)));
+			play.Run(Play.Level1).ToBox().ToSlot();
 			Assert.False(Play.Shown("complete"));
-			ToFinish(play);
+			play.ToFinish();
 			Assert.Equal(1, play.Count("sound win_sound"));
 			Assert.True(Play.Shown("complete"));
 			Assert.False(Play.Shown("corner"));
@@ -265,7 +259,7 @@ public class LevelTests
 				star.renderer.enabled = noneTaken;
 				star.transform.position = new Vector3(0, 100, 0);
 			}
-			ToFinish(ToSlot(ToBox(play)));
+			play.ToBox().ToSlot().ToFinish();
 			Assert.Equal(glows, Glows());
 		}
 	}
@@ -275,7 +269,7 @@ public class LevelTests
 	{
 		using (var play = new Play("played_levels int 5"))
 		{
-			ToFinish(ToSlot(ToBox(play.Run(Play.Level1))));
+			play.Run(Play.Level1).ToBox().ToSlot().ToFinish();
 			Assert.True(Play.Shown("complete"));
 			Assert.Equal(5, PlayerPrefs.GetInt("played_levels"));
 		}
@@ -286,7 +280,7 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			IntoObstacle(play.Run(Play.Level1));
+			play.Run(Play.Level1).IntoObstacle();
 			Assert.True(play.Until(() => Play.Store.damage > 10, 200));
 			Assert.True(Play.Shown("iskry"));
 			Assert.Contains("sound electro_sound", play.Output);

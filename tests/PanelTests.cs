@@ -5,9 +5,6 @@ using Xunit;
 
 public class PanelTests
 {
-	static Play Finished(Play play) { return play.Hover(4, -17.6f, 250).Hover(8.5f, -17.6f, 150).Hover(1, -18.3f, 200); }
-	static Play Crashed(Play play) { return play.Hover(-9, -17, 250).Run("wait 200"); }
-
 	[Fact]
 	public void Damage_DrainsWhileNoSparksShow()
 	{
@@ -77,7 +74,7 @@ public class PanelTests
 	{
 		using (var play = new Play())
 		{
-			Finished(play.Run(Play.Level1)).Run("tap next;wait 40");
+			play.Run(Play.Level1).ToBox().ToSlot().ToFinish().Run("tap next;wait 40");
 			Assert.EndsWith("scene Game\nscene Level_2\n", play.Output);
 			Assert.Equal(2, Play.Store.current_level);
 		}
@@ -90,7 +87,7 @@ public class PanelTests
 		{
 			play.Run("wait 60;tap 700,400;wait 60;drag 700,400 -100;wait 60;tap but_lev_30;wait 40");
 			Assert.Equal(30, Play.Store.current_level);
-			Finished(play).Run("tap next;wait 40");
+			play.ToBox().ToSlot().ToFinish().Run("tap next;wait 40");
 			Assert.EndsWith("scene Menu\n", play.Output);
 		}
 	}
@@ -100,7 +97,7 @@ public class PanelTests
 	{
 		using (var play = new Play())
 		{
-			Crashed(play.Run(Play.Level1)).Run("tap next;wait 40");
+			play.Run(Play.Level1).IntoObstacle().Run("wait 250;tap next;wait 40");
 			Assert.Equal(1, play.Count("scene Game"));
 			Assert.Equal(1, Play.Store.state);
 		}
@@ -140,7 +137,7 @@ public class PanelTests
 	{
 		using (var play = new Play())
 		{
-			Crashed(play.Run(Play.Level1)).Run("tap corner;wait 30;tap 1000,300;wait 60");
+			play.Run(Play.Level1).IntoObstacle().Run("wait 250;tap corner;wait 30;tap 1000,300;wait 60");
 			Assert.Equal(1, Play.Store.state);
 			Assert.Equal(0, Play.Find("moved").transform.localPosition.x);
 		}
@@ -192,7 +189,7 @@ public class PanelTests
 	{
 		using (var play = new Play())
 		{
-			play.Run(Play.Level1).Hover(4, -17.6f, 250);
+			play.Run(Play.Level1).ToBox();
 			Animation arrow = Play.Find("arrow").animation, back = Play.Find("arrow_back").animation;
 			Assert.False(arrow.isPlaying);
 			Assert.True(Seen(play, p => arrow.playing == "arrow_fade", 8.5f, -17.6f, 150));

@@ -65,6 +65,12 @@ sealed class Play : IDisposable
 		return Run("tilt 0");
 	}
 
+	// The legs of level 1's one plain layout, flown from the start of the level.
+	public Play ToBox() { return Hover(4, -17.6f, 250); }
+	public Play ToSlot() { return Hover(8.5f, -17.6f, 150); }
+	public Play ToFinish() { return Hover(1, -18.3f, 200); }
+	public Play IntoObstacle() { return Hover(-9, -17, 200); }
+
 	public string Output { get { return output.ToString(); } }
 	public int Count(string line) { return Output.Split('\n').Count(l => l == line); }
 

@@ -73,12 +73,9 @@ public class helicopter : MonoBehaviour
 
         GlobalStore = ((DontDestroy)((GameObject)GameObject.Find("GlobalStore")).GetComponent( typeof(DontDestroy) ));
 
-        if (GlobalStore.current_heli == 0)
-        {
-            heli3d = GameObject.Find("heli3D1");
-            heli_side = GameObject.Find("heli_side");
-            heli3d.SetActive(false);
-        }
+        heli3d = GameObject.Find("heli3D1");
+        heli_side = GameObject.Find("heli_side");
+        heli3d.SetActive(false);
 
         heli_rotate = GameObject.Find("rotatepoint");
         iskry = GameObject.Find("iskry");

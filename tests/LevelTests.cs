@@ -105,7 +105,10 @@ public class LevelTests
 	{
 		using (var play = new Play())
 		{
-			play.Run(Play.Level1 + ";wait 40;key UpArrow 25;key LeftArrow 60");
+			// Any helicopter chosen, not only the first, has its side and 3D models.
+			play.Run("wait 60;tap 700,400;wait 60");
+			Play.Store.current_heli = 1;
+			play.Run("tap but_lev_1;wait 80;key UpArrow 25;key LeftArrow 60");
 			Assert.Null(Play.Find("heli3D1"));
 			play.Run("key LeftArrow 60");
 			Assert.True(play.Until(() => Play.Find("heli3D1") != null, 60));

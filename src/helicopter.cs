@@ -620,9 +620,15 @@ public class helicopter : MonoBehaviour
 
     public  void BonusOff()
     {
-        // bonus is re-read every second, so this hides whichever star is nearest when the timer
-        // fires.
-        bonus.renderer.enabled = false;
+        // bonus is re-read every second and may be another star by now, so this hides every star
+        // taken so far: each has begun its fade from alpha 1.
+        foreach (GameObject star in GameObject.FindGameObjectsWithTag("Bonus"))
+        {
+            if (star.renderer.material.color.a < 1)
+            {
+                star.renderer.enabled = false;
+            }
+        }
     }
 
     /// <summary>

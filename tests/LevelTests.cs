@@ -241,9 +241,9 @@ public class LevelTests
 			Assert.Equal(1, play.Count("sound win_sound"));
 			Assert.True(Play.Shown("complete"));
 			Assert.False(Play.Shown("corner"));
-			Assert.Equal(2, Glows());
+			Assert.Equal(3, Glows());
 			Assert.Equal(1, PlayerPrefs.GetInt("played_levels"));
-			Assert.Equal(2 / 3f, PlayerPrefs.GetFloat("level_score_1"), 4);
+			Assert.Equal(1, PlayerPrefs.GetFloat("level_score_1"));
 			play.Run("wait 60");
 			Assert.Equal(0, Play.Find("rotor_sound").audio.volume);
 		}

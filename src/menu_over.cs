@@ -102,8 +102,7 @@ public class menu_over : MonoBehaviour {
 
 				// The first frame of a drag stores the touch's screen position as the anchor.
 				// After that, each pixel of offset changes the scale by 0.02. Example: a finger 50
-				// px left of the anchor gives 13 - 50*0.02 = 12. x is clamped to 12..14, but y
-				// only has an upper limit of 14.
+				// px left of the anchor gives 13 - 50*0.02 = 12. x and y are clamped to 12..14.
 				if(coin.name == "joy_left")
 				{
 					if(joypos.x == 0) joypos.x = Input.GetTouch(i).position.x;
@@ -115,6 +114,7 @@ public class menu_over : MonoBehaviour {
 					if(coin.transform.localScale.x > 14) coin.transform.localScale = new Vector3(14, coin.transform.localScale.y, coin.transform.localScale.z);
 					if(coin.transform.localScale.x < 12) coin.transform.localScale = new Vector3(12, coin.transform.localScale.y, coin.transform.localScale.z);
 					if(coin.transform.localScale.y > 14) coin.transform.localScale = new Vector3(coin.transform.localScale.x, 14, coin.transform.localScale.z);
+					if(coin.transform.localScale.y < 12) coin.transform.localScale = new Vector3(coin.transform.localScale.x, 12, coin.transform.localScale.z);
 				}
 			}
 		}

@@ -155,6 +155,7 @@ public static class Scenes
 		GameObject rotor = Sized(Make("rotor", heli.transform, 0, 0.5f), 2, 0.3f);
 		Box(rotor, true);
 		rotor.AddComponent<rotor_collision>().electro_sound = h.electro_sound = Sound("electro_sound");
+		h.electro_sound.length = 1;
 		GameObject kruk = Sized(Shape("kruk", group.transform, 0, 0, true), 0.5f, 0.5f);
 		Body(kruk, 1, 1, true);
 		Box(kruk, false);

@@ -45,7 +45,8 @@ public class rotor_collision : MonoBehaviour {
 			col.renderer.enabled = true;
 			// Damage rises once per physics step while contact lasts, not once per hit.
 			GlobalStore.damage ++;
-			electro_sound.Play();
+			// The sound plays through while contact lasts, rather than restarting every step.
+			if(!electro_sound.isPlaying) electro_sound.Play();
 		}
 	}
 	

@@ -61,11 +61,19 @@ namespace UnityEngine
 		public string playing { get { return isPlaying ? clip : null; } }
 	}
 
-	/// <summary>Play() is told to the host through Engine.played.</summary>
+	/// <summary>Play() is told to the host through Engine.played; it plays for length seconds
+	/// when the scene gives one.</summary>
 	public class AudioSource : Behaviour
 	{
-		public float pitch = 1, volume = 1;
-		public void Play() { if (Engine.played != null) Engine.played(this); }
+		public float pitch = 1, volume = 1, length;
+		float started = float.NegativeInfinity;
+
+		public void Play()
+		{
+			started = Time.time;
+			if (Engine.played != null) Engine.played(this);
+		}
+		public bool isPlaying { get { return Time.time - started < length; } }
 	}
 
 	/// <summary>Orthographic, looking along +z, unrotated.</summary>

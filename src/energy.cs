@@ -29,7 +29,7 @@ public class energy : MonoBehaviour
 		float theta = 0f;
 		// Maps damage to vertex count; at max damage 50, each point of damage adds 0.28 vertices,
 		// so 25 damage draws 7.
-		float mult=(float)size/(float)GlobalStore.curhelimaxdamage;
+		float mult=size/GlobalStore.curhelimaxdamage;
 		int curvsize=(int)(GlobalStore.damage*mult);
 		if (curvsize > size)
 			curvsize = size;

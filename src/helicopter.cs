@@ -71,7 +71,7 @@ public class helicopter : MonoBehaviour
         overlay = GameObject.Find("overlay");
         overlay.renderer.enabled = true;
 
-        GlobalStore = ((DontDestroy)((GameObject)GameObject.Find("GlobalStore")).GetComponent( typeof(DontDestroy) ));
+        GlobalStore = (DontDestroy)GameObject.Find("GlobalStore").GetComponent( typeof(DontDestroy) );
 
         heli3d = GameObject.Find("heli3D1");
         heli_side = GameObject.Find("heli_side");
@@ -92,7 +92,7 @@ public class helicopter : MonoBehaviour
         tros_1 = GameObject.Find("tros_1");
         tros_2 = GameObject.Find("tros_2");
 
-        kruk_3b = ((LineRenderer)((GameObject)GameObject.Find("kruk3_b")).GetComponent( "LineRenderer" ));
+        kruk_3b = (LineRenderer)GameObject.Find("kruk3_b").GetComponent( "LineRenderer" );
 
         kruk_col = GameObject.Find("kruk_col");
 
@@ -102,7 +102,7 @@ public class helicopter : MonoBehaviour
         point3 = GameObject.Find("3");
         point4 = GameObject.Find("4");
 
-        fuelrender = ((LineRenderer)this.GetComponent( "LineRenderer" ));
+        fuelrender = (LineRenderer)this.GetComponent( "LineRenderer" );
 
         InvokeRepeating("ScanForTarget", 0, 1);
 
@@ -511,7 +511,7 @@ public class helicopter : MonoBehaviour
             // releases it.
             if (getted_box.transform.position.y > transform.position.y-1)
             {
-                Destroy(getted_box.GetComponent(typeof(HingeJoint)) as HingeJoint);
+                Destroy(getted_box.GetComponent(typeof(HingeJoint)));
             }
 
             if (Vector3.Distance(getted_box.transform.position, target_in.transform.position) < 3.5f*GlobalStore.physic_koef && Quaternion.Angle(getted_box.transform.rotation, target_in.transform.rotation) < 30f)
@@ -525,7 +525,7 @@ public class helicopter : MonoBehaviour
                     // beneath it.
                     if (Vector3.Distance(targetBoxInInfinity.transform.position, getted_box.transform.position) > 10*GlobalStore.physic_koef || targetBoxInInfinity == target_in)
                     {
-                        Destroy(getted_box.GetComponent(typeof(HingeJoint)) as HingeJoint);
+                        Destroy(getted_box.GetComponent(typeof(HingeJoint)));
                         get_sound.Play();
                         Go.to(getted_box.transform, 0.1f, new GoTweenConfig().position(new Vector3(target_in.transform.position.x, target_in.transform.position.y, getted_box.transform.position.z), false).setEaseType(GoEaseType.QuadInOut));
                         Invoke("placeBox", 0.1f);
@@ -634,7 +634,7 @@ public class helicopter : MonoBehaviour
     /// <summary>
     /// This measures from the helicopter's own position.
     /// </summary>
-    public  GameObject GetNearestTaggedObject( object searchTag )
+    public  GameObject GetNearestTaggedObject( string searchTag )
     {
         return GetNearestTaggedObject(searchTag, transform.position);
     }
@@ -643,10 +643,10 @@ public class helicopter : MonoBehaviour
     /// The search returns null when nothing carries the tag. Squared distance gives the same order
     /// as distance, without a square root.
     /// </summary>
-    public  GameObject GetNearestTaggedObject( object searchTag, Vector3 pos )
+    public  GameObject GetNearestTaggedObject( string searchTag, Vector3 pos )
     {
     	float nDist = Mathf.Infinity;
-        GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(((string)searchTag));
+        GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(searchTag);
 
         GameObject nObj = null;
         foreach (GameObject obj in taggedObjects)
@@ -773,15 +773,15 @@ public class helicopter : MonoBehaviour
         getted_box.renderer.enabled = false;
         foreach (Renderer child_object_renderer in getted_box.GetComponentsInChildren( typeof(Renderer) ))
         {
-            if (((Renderer)child_object_renderer).gameObject.name == "box_g")
+            if (child_object_renderer.gameObject.name == "box_g")
             {
                 child_object_renderer.enabled = true;
             }
-            if (((Renderer)child_object_renderer).gameObject.name == "glow3")
+            if (child_object_renderer.gameObject.name == "glow3")
             {
                 child_object_renderer.enabled = true;
             }
-            if (((Renderer)child_object_renderer).gameObject.name == "glow2")
+            if (child_object_renderer.gameObject.name == "glow2")
             {
                 child_object_renderer.enabled = false;
             }

@@ -508,13 +508,13 @@ public class menu : MonoBehaviour {
 	/// Distance ignores z, so depth in the scene does not affect which button is nearest. Returns
 	/// null when no object carries the tag.
 	/// </summary>
-	public virtual GameObject GetNearestTaggedObject(object searchTag, Vector3 pos)
+	public virtual GameObject GetNearestTaggedObject(string searchTag, Vector3 pos)
 	{
 		float smallestSqrMagnitude = Mathf.Infinity;
 		GameObject outObj = null;
 		pos.z = 0;
 
-		foreach (GameObject obj in GameObject.FindGameObjectsWithTag((string)searchTag))
+		foreach (GameObject obj in GameObject.FindGameObjectsWithTag(searchTag))
 		{
 			Vector3 vel = obj.transform.position;
 			vel.z = 0;

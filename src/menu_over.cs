@@ -530,22 +530,22 @@ public class menu_over : MonoBehaviour {
 
 	/// <summary>
 	/// Returns the closest object with the tag whose renderer is enabled, compared by squared
-	/// distance. It returns null if there is none. searchTag must be a string or the cast throws.
+	/// distance. It returns null if there is none.
 	/// </summary>
-	public GameObject GetNearestTaggedObject(object searchTag, Vector3 pos) {
+	public GameObject GetNearestTaggedObject(string searchTag, Vector3 pos) {
 		float distance = Mathf.Infinity;
-		GameObject[] gos = GameObject.FindGameObjectsWithTag((string)searchTag);
-		GameObject closest = default(GameObject);
+		GameObject[] gos = GameObject.FindGameObjectsWithTag(searchTag);
+		GameObject closest = null;
 		
 		for(int i = 0; i < gos.Length; i += 1) {
 			float curDistance = (gos[i].transform.position-pos).sqrMagnitude;
 			
 			if(curDistance < distance && gos[i].renderer.enabled) {
-				closest = (GameObject)gos[i];
+				closest = gos[i];
 				distance = curDistance;
 			}
 			
 		}
-		return (GameObject)closest;		
+		return closest;		
 	}	
 }

@@ -9,10 +9,9 @@ public class Tween : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        Transform pauseBtn = this.gameObject.transform;
         // Scales to the absolute value, not relative; -1 iterations with ping-pong pulses it
         // forever.
-        Go.to(pauseBtn, time, new GoTweenConfig().scale(scale,false).setEaseType(GoEaseType.QuadInOut).setIterations(-1,GoLoopType.PingPong));
+        Go.to(transform, time, new GoTweenConfig().scale(scale,false).setEaseType(GoEaseType.QuadInOut).setIterations(-1,GoLoopType.PingPong));
     }
 	
 }

@@ -818,8 +818,7 @@ public class helicopter : MonoBehaviour
 
         GameObject.Find("corner").renderer.enabled = true;
 
-        GameObject col = GameObject.Find("complete");
-        col.renderer.enabled = false;
+        GameObject.Find("complete").renderer.enabled = false;
 
         Vector3 moved_pos = GameObject.Find("moved").transform.localPosition;
         moved_pos.x = -120;

@@ -84,9 +84,8 @@ public class menu_over : MonoBehaviour {
 					joystik.transform.position = new Vector3(ray.x, joystik.transform.position.y, joystik.transform.position.z);
 					joystik.transform.position = new Vector3(joystik.transform.position.x, ray.y, joystik.transform.position.z);
 	
-					float a = 0.5f;
 					Color temp = GameObject.Find("joy_left").renderer.material.color;
-					temp.a = a;
+					temp.a = 0.5f;
 			
 					GameObject.Find("joy_left").renderer.material.color = temp;
 				}

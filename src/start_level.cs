@@ -61,15 +61,15 @@ public class start_level : MonoBehaviour {
                 
                 // Each button stays fully visible for 3 seconds, then fades over 1 second to 10%
                 // alpha so it remains faintly visible.
-                GoTween m_tween = Go.to( GameObject.Find("button_up").transform, 1, new GoTweenConfig()
+                Go.to( GameObject.Find("button_up").transform, 1, new GoTweenConfig()
                     .materialColor( new Color(1,1,1,0.1f) ).setDelay(3)
                 );
                 
-                m_tween = Go.to( GameObject.Find("button_right").transform, 1, new GoTweenConfig()
+                Go.to( GameObject.Find("button_right").transform, 1, new GoTweenConfig()
                     .materialColor( new Color(1,1,1,0.1f) ).setDelay(3)
                 );
 
-                m_tween = Go.to( GameObject.Find("button_left").transform, 1, new GoTweenConfig()
+                Go.to( GameObject.Find("button_left").transform, 1, new GoTweenConfig()
                     .materialColor( new Color(1,1,1,0.1f) ).setDelay(3)
                 );
         };
@@ -90,7 +90,7 @@ public class start_level : MonoBehaviour {
                 // renderer is left as it was.
                 GameObject.Find("joy_left").renderer.enabled = true;
 
-                GoTween m_tween = Go.to( GameObject.Find("joy_left").transform, 1, new GoTweenConfig()
+                Go.to( GameObject.Find("joy_left").transform, 1, new GoTweenConfig()
                     .materialColor( new Color(1,1,1,0.1f) ).setDelay(3)
                 );
         };

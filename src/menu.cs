@@ -181,14 +181,14 @@ public class menu : MonoBehaviour {
 		}
 		
 		////////////////анимации////////////////
-		Transform t_ransform = GameObject.Find("logo").transform;//8.983036
-		Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, 8.983036f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut).setDelay(0.5f));
+		Transform moving_title = GameObject.Find("logo").transform;//8.983036
+		Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, 8.983036f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut).setDelay(0.5f));
 
-		t_ransform = GameObject.Find("touch").transform;//-6.454659
-		Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -6.454659f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut).setDelay(0.7f));
+		moving_title = GameObject.Find("touch").transform;//-6.454659
+		Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -6.454659f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut).setDelay(0.7f));
 
-		t_ransform = GameObject.Find("copyright").transform;//-27.90076
-		Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -27.90076f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut).setDelay(0.8f));
+		moving_title = GameObject.Find("copyright").transform;//-27.90076
+		Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -27.90076f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut).setDelay(0.8f));
 	}//устанавливаем все параметры сцены(однократно)
 	
 	
@@ -252,8 +252,8 @@ public class menu : MonoBehaviour {
 					// The prompt renderer is hidden a second later, after the slide-out tween
 					// ends. ExitPromtHide skips the hide if security is no longer 0.
 					Invoke("ExitPromtHide", 1);
-					Transform t_ransform = GameObject.Find("exitpromt").transform;
-					Go.to(t_ransform, 0.5f, new GoTweenConfig().position( new Vector3(t_ransform.position.x, -15, t_ransform.position.z)	).setEaseType(GoEaseType.QuadInOut));//anim
+					Transform moving_exitpromt = GameObject.Find("exitpromt").transform;
+					Go.to(moving_exitpromt, 0.5f, new GoTweenConfig().position( new Vector3(moving_exitpromt.position.x, -15, moving_exitpromt.position.z)	).setEaseType(GoEaseType.QuadInOut));//anim
 					Go.to(overlay.transform, 0.5f, new GoTweenConfig().materialColor(new Color(0, 0, 0, 0)));
 					security = 3;
 				}
@@ -266,8 +266,8 @@ public class menu : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			if (security == 2) {
 				Invoke("ExitPromtHide", 1);
-				Transform t_ransform = GameObject.Find("exitpromt").transform;
-				Go.to(t_ransform, 0.5f, new GoTweenConfig().position( new Vector3(t_ransform.position.x, -15, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
+				Transform moving_exitpromt = GameObject.Find("exitpromt").transform;
+				Go.to(moving_exitpromt, 0.5f, new GoTweenConfig().position( new Vector3(moving_exitpromt.position.x, -15, moving_exitpromt.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
 				Go.to(overlay.transform, 0.5f, new GoTweenConfig().materialColor(new Color(0, 0, 0, 0)));
 				security = 3;
 			} else {
@@ -281,8 +281,8 @@ public class menu : MonoBehaviour {
 				new_pos.y = new_y;
 				GameObject.Find("exitpromt").transform.position = new_pos;
 
-				Transform ransform = GameObject.Find("exitpromt").transform;
-				Go.to(ransform, 0.5f, new GoTweenConfig().position( new Vector3(ransform.position.x, 0, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
+				Transform moving_exitpromt = GameObject.Find("exitpromt").transform;
+				Go.to(moving_exitpromt, 0.5f, new GoTweenConfig().position( new Vector3(moving_exitpromt.position.x, 0, moving_exitpromt.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
 				Go.to(overlay.transform, 0.5f, new GoTweenConfig().materialColor(new Color(0, 0, 0, 0.7f)));
 				security = 2;
 			}
@@ -297,15 +297,15 @@ public class menu : MonoBehaviour {
 				// -132 is the first levels page, and moving right returns to the title screen
 				// (state 0). -264 is the second levels page, and moving right goes to the first.
 				if (transform.localPosition.x == -132) {
-					Transform ransform = gameObject.transform;
-					Go.to(ransform, 1, new GoTweenConfig().position( new Vector3(0, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
-					ransform = GameObject.Find("pages").transform;
-					Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(ransform.position.x, -8, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
+					Transform moving = gameObject.transform;
+					Go.to(moving, 1, new GoTweenConfig().position( new Vector3(0, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
+					moving = GameObject.Find("pages").transform;
+					Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(moving.position.x, -8, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
 					state = 0;
 				}
 				if (transform.localPosition.x == -264) {
-					Transform ransform = gameObject.transform;
-					Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(-132, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+					Transform moving = gameObject.transform;
+					Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(-132, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 					// The page dots switch halfway through the 1 second slide.
 					Invoke("PageFlip1", 0.5f);
 				}
@@ -313,8 +313,8 @@ public class menu : MonoBehaviour {
 			
 			// A drag of more than 50 px to the left goes from the first levels page to the second.
 			if (Input.GetMouseButton(0)) if (Input.mousePosition.x - oldx < -50) if (overlay.renderer.material.color.a == 0) if (GameObject.Find("Properties").transform.position.x != 0) if (transform.localPosition.x == -132) {
-				Transform ransform = gameObject.transform;
-				Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(-264, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+				Transform moving = gameObject.transform;
+				Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(-264, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 				Invoke("PageFlip2", 0.5f);
 			}
 
@@ -342,35 +342,35 @@ public class menu : MonoBehaviour {
 							new_pos.y = new_y;
 							GameObject.Find("exitpromt").transform.position = new_pos;
 							
-							Transform ransform = GameObject.Find("exitpromt").transform;
-							Go.to(ransform, 0.5f, new GoTweenConfig().position( new Vector3(ransform.position.x, 0, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
+							Transform moving_exitpromt = GameObject.Find("exitpromt").transform;
+							Go.to(moving_exitpromt, 0.5f, new GoTweenConfig().position( new Vector3(moving_exitpromt.position.x, 0, moving_exitpromt.position.z) ).setEaseType(GoEaseType.QuadInOut));//anim
 							Go.to(overlay.transform, 0.5f, new GoTweenConfig().materialColor(new Color(0, 0, 0, 0.7f)));
 							security = 2;
 						}
 						else if (touchedObj.name == "props_s") {
 							click_sound.Play();
-							Transform t_ransform = GameObject.Find("logo").transform;
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, 36, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("touch").transform;
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -34.40955f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("copyright").transform;
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -39.59958f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							Transform ransform = GameObject.Find("pages").transform;
-							Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(ransform.position.x, -8, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							ransform = GameObject.Find("Properties").transform;
-							Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(0, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving_title = GameObject.Find("logo").transform;
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, 36, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("touch").transform;
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -34.40955f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("copyright").transform;
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -39.59958f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving = GameObject.Find("pages").transform;
+							Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(moving.position.x, -8, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving = GameObject.Find("Properties").transform;
+							Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(0, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 
 						}
 						else if (touchedObj.name == "control_gyro") {
 							click_sound.Play();
 							state = 0;
 							GlobalStore.control_type = "accel";
-							Transform t_ransform = GameObject.Find("logo").transform;//8.983036
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, 8.983036f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("touch").transform;//-6.454659
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -6.454659f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("copyright").transform;//-27.90076
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -27.90076f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving_title = GameObject.Find("logo").transform;//8.983036
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, 8.983036f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("touch").transform;//-6.454659
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -6.454659f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("copyright").transform;//-27.90076
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -27.90076f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
 							GameObject.Find("glow_accel").renderer.enabled = true;
 							GameObject.Find("glow_keys").renderer.enabled = false;
 							GameObject.Find("glow_joy").renderer.enabled = false;
@@ -378,10 +378,10 @@ public class menu : MonoBehaviour {
 							GameObject.Find("control_gyro").renderer.material.color = Color.white;
 							GameObject.Find("control_keys").renderer.material.color = Color.black;
 							GameObject.Find("control_joystik").renderer.material.color = Color.black;
-							Transform ransform = GameObject.Find("Properties").transform;
+							Transform moving = GameObject.Find("Properties").transform;
 							// Moving Properties to x = 100 takes it off screen. Its x returning to
 							// non-zero is what re-enables swipes and the empty-space tap.
-							Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(100, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(100, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 							
 							// Save is called at once, so the choice survives if the app is closed
 							// without a clean exit.
@@ -392,20 +392,20 @@ public class menu : MonoBehaviour {
 							click_sound.Play();
 							state = 0;
 							GlobalStore.control_type = "keys";
-							Transform t_ransform = GameObject.Find("logo").transform;//8.983036
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, 8.983036f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("touch").transform;//-6.454659
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -6.454659f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("copyright").transform;//-27.90076
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -27.90076f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving_title = GameObject.Find("logo").transform;//8.983036
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, 8.983036f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("touch").transform;//-6.454659
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -6.454659f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("copyright").transform;//-27.90076
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -27.90076f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
 							GameObject.Find("glow_accel").renderer.enabled = false;
 							GameObject.Find("glow_keys").renderer.enabled = true;
 							GameObject.Find("glow_joy").renderer.enabled = false;
 							GameObject.Find("control_gyro").renderer.material.color = Color.black;
 							GameObject.Find("control_keys").renderer.material.color = Color.white;
 							GameObject.Find("control_joystik").renderer.material.color = Color.black;
-							Transform ransform = GameObject.Find("Properties").transform;
-							Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(100, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving = GameObject.Find("Properties").transform;
+							Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(100, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 							PlayerPrefs.SetString("control_type", "keys");
 							PlayerPrefs.Save();
 						}
@@ -413,20 +413,20 @@ public class menu : MonoBehaviour {
 							click_sound.Play();
 							state = 0;
 							GlobalStore.control_type = "joy";
-							Transform t_ransform = GameObject.Find("logo").transform;//8.983036
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, 8.983036f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("touch").transform;//-6.454659
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -6.454659f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-							t_ransform = GameObject.Find("copyright").transform;//-27.90076
-							Go.to(t_ransform, 1, new GoTweenConfig().localPosition( new Vector3(t_ransform.position.x, -27.90076f, t_ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving_title = GameObject.Find("logo").transform;//8.983036
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, 8.983036f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("touch").transform;//-6.454659
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -6.454659f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							moving_title = GameObject.Find("copyright").transform;//-27.90076
+							Go.to(moving_title, 1, new GoTweenConfig().localPosition( new Vector3(moving_title.position.x, -27.90076f, moving_title.position.z) ).setEaseType(GoEaseType.QuadInOut));
 							GameObject.Find("glow_accel").renderer.enabled = false;
 							GameObject.Find("glow_keys").renderer.enabled = false;
 							GameObject.Find("glow_joy").renderer.enabled = true;
 							GameObject.Find("control_gyro").renderer.material.color = Color.black;
 							GameObject.Find("control_keys").renderer.material.color = Color.black;
 							GameObject.Find("control_joystik").renderer.material.color = Color.white;
-							Transform ransform = GameObject.Find("Properties").transform;
-							Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(100, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+							Transform moving = GameObject.Find("Properties").transform;
+							Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(100, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 							
 							PlayerPrefs.SetString("control_type", "joy");
 							PlayerPrefs.Save();
@@ -460,10 +460,10 @@ public class menu : MonoBehaviour {
 							if (GameObject.Find("Properties").transform.position.x != 0) {
 
 								click_sound.Play();
-								Transform ransform = gameObject.transform;
-								Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(-132, ransform.position.y, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
-								ransform = GameObject.Find("pages").transform;
-								Go.to(ransform, 1, new GoTweenConfig().localPosition( new Vector3(ransform.position.x, 0, ransform.position.z) ).setEaseType(GoEaseType.QuadInOut));
+								Transform moving = gameObject.transform;
+								Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(-132, moving.position.y, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
+								moving = GameObject.Find("pages").transform;
+								Go.to(moving, 1, new GoTweenConfig().localPosition( new Vector3(moving.position.x, 0, moving.position.z) ).setEaseType(GoEaseType.QuadInOut));
 
 								GlobalStore.current_heli = 0;
 								state = 1;
@@ -516,10 +516,10 @@ public class menu : MonoBehaviour {
 
 		foreach (GameObject obj in GameObject.FindGameObjectsWithTag(searchTag))
 		{
-			Vector3 vel = obj.transform.position;
-			vel.z = 0;
+			Vector3 objectPos = obj.transform.position;
+			objectPos.z = 0;
 			
-			float sqrMagn = (vel - pos).sqrMagnitude;
+			float sqrMagn = (objectPos - pos).sqrMagnitude;
 			
 			if (sqrMagn < smallestSqrMagnitude) 
 			{

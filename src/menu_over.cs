@@ -45,7 +45,7 @@ public class menu_over : MonoBehaviour {
 	public void OverlayOFF () { overlay.renderer.enabled = false; }
 
 	/// <summary>
-	/// Each frame handles four things in order: joystick release, touch feedback, the exit-prompt
+	/// Each frame handles five things in order: joystick release, touch feedback, the exit-prompt
 	/// answer, the Escape key, and then mouse-position button hits. An early branch can change
 	/// state, so a later branch in the same frame sees the new value.
 	/// </summary>
@@ -68,7 +68,7 @@ public class menu_over : MonoBehaviour {
 			if(GlobalStore.control_type == "joy" || GlobalStore.control_type == "keys")
 		{
 			// Touch feedback applies only to the "joy" and "keys" control types.
-			GameObject coin = null;
+			GameObject button = null;
 			for(int i = 0; i < Input.touchCount; ++i)
 			{
 
@@ -90,30 +90,30 @@ public class menu_over : MonoBehaviour {
 					GameObject.Find("joy_left").renderer.material.color = temp;
 				}
 
-				// coin keeps the previous touch's result when ray.x is exactly 0, and it is null
+				// button keeps the previous touch's result when ray.x is exactly 0, and it is null
 				// if no visible "Menu" object exists.
-				if(ray.x != 0) coin = GetNearestTaggedObject ("Menu", ray);
+				if(ray.x != 0) button = GetNearestTaggedObject ("Menu", ray);
 
 				// Pressed arrow buttons grow from their resting size to 14 on x as feedback.
-				if(coin.name == "button_up") coin.transform.localScale = new Vector3(14, coin.transform.localScale.y, coin.transform.localScale.z);
-				if(coin.name == "button_right") coin.transform.localScale = new Vector3(14, coin.transform.localScale.y, coin.transform.localScale.z);
-				if(coin.name == "button_left") coin.transform.localScale = new Vector3(14, coin.transform.localScale.y, coin.transform.localScale.z);
+				if(button.name == "button_up") button.transform.localScale = new Vector3(14, button.transform.localScale.y, button.transform.localScale.z);
+				if(button.name == "button_right") button.transform.localScale = new Vector3(14, button.transform.localScale.y, button.transform.localScale.z);
+				if(button.name == "button_left") button.transform.localScale = new Vector3(14, button.transform.localScale.y, button.transform.localScale.z);
 
 				// The first frame of a drag stores the touch's screen position as the anchor.
 				// After that, each pixel of offset changes the scale by 0.02. Example: a finger 50
 				// px left of the anchor gives 13 - 50*0.02 = 12. x and y are clamped to 12..14.
-				if(coin.name == "joy_left")
+				if(button.name == "joy_left")
 				{
 					if(joypos.x == 0) joypos.x = Input.GetTouch(i).position.x;
 					if(joypos.y == 0) joypos.y = Input.GetTouch(i).position.y;
 				
-					coin.transform.localScale = new Vector3(13 - (joypos.x - Input.GetTouch(i).position.x)*0.02f, coin.transform.localScale.y, coin.transform.localScale.z);
-					coin.transform.localScale = new Vector3(coin.transform.localScale.x, 13 - (joypos.y - Input.GetTouch(i).position.y)*0.02f, coin.transform.localScale.z);
+					button.transform.localScale = new Vector3(13 - (joypos.x - Input.GetTouch(i).position.x)*0.02f, button.transform.localScale.y, button.transform.localScale.z);
+					button.transform.localScale = new Vector3(button.transform.localScale.x, 13 - (joypos.y - Input.GetTouch(i).position.y)*0.02f, button.transform.localScale.z);
 				
-					if(coin.transform.localScale.x > 14) coin.transform.localScale = new Vector3(14, coin.transform.localScale.y, coin.transform.localScale.z);
-					if(coin.transform.localScale.x < 12) coin.transform.localScale = new Vector3(12, coin.transform.localScale.y, coin.transform.localScale.z);
-					if(coin.transform.localScale.y > 14) coin.transform.localScale = new Vector3(coin.transform.localScale.x, 14, coin.transform.localScale.z);
-					if(coin.transform.localScale.y < 12) coin.transform.localScale = new Vector3(coin.transform.localScale.x, 12, coin.transform.localScale.z);
+					if(button.transform.localScale.x > 14) button.transform.localScale = new Vector3(14, button.transform.localScale.y, button.transform.localScale.z);
+					if(button.transform.localScale.x < 12) button.transform.localScale = new Vector3(12, button.transform.localScale.y, button.transform.localScale.z);
+					if(button.transform.localScale.y > 14) button.transform.localScale = new Vector3(button.transform.localScale.x, 14, button.transform.localScale.z);
+					if(button.transform.localScale.y < 12) button.transform.localScale = new Vector3(button.transform.localScale.x, 12, button.transform.localScale.z);
 				}
 			}
 		}
@@ -244,17 +244,17 @@ public class menu_over : MonoBehaviour {
 		
 		if(ray.x != 0)
 		{	
-			GameObject coin = GetNearestTaggedObject ("Menu", ray);
+			GameObject button = GetNearestTaggedObject ("Menu", ray);
 			
 			// A hit needs a visible object whose centre is within 8.8 world units of the pointer.
 			// From the sentinel point this is normally false.
-			if(coin.renderer.enabled && Vector3.Distance(ray, coin.transform.position) < 8.8f)
+			if(button.renderer.enabled && Vector3.Distance(ray, button.transform.position) < 8.8f)
 			{
 			
 				// Each button has its own if, not else-if, and each one checks the state. Once a
 				// handler changes state, the later buttons' state checks fail, so a single click
 				// fires only one button.
-				if(coin.name == "corner")
+				if(button.name == "corner")
 					if(GlobalStore.state == 1 || GlobalStore.state == 5)
 						{
 							click_sound.Play();
@@ -296,7 +296,7 @@ public class menu_over : MonoBehaviour {
 				// Restart: state 2 blocks further input, the screen goes fully black, and the
 				// panel, "complete" title and stars are moved off-screen before the scene reloads
 				// about 0.6 s later.
-				if(coin.name == "renew")
+				if(button.name == "renew")
 					if(GlobalStore.state == 1 || GlobalStore.state == 5)
 				{
 					click_sound.Play();
@@ -333,7 +333,7 @@ public class menu_over : MonoBehaviour {
 				
 				// The in-play restart shortcut sets state 1, not 2. The scene reload resets the
 				// state anyway.
-				if(coin.name == "renew_s")
+				if(button.name == "renew_s")
 					if(GlobalStore.state == 0)
 				{
 					click_sound.Play();
@@ -353,7 +353,7 @@ public class menu_over : MonoBehaviour {
 				}				
 				
 				// The in-play menu shortcut opens the same pause menu as Escape.
-				if(coin.name == "menu_s")
+				if(button.name == "menu_s")
 					if(GlobalStore.state == 0)
 				{
 					click_sound.Play();
@@ -383,7 +383,7 @@ public class menu_over : MonoBehaviour {
 					
 				}				
 				
-				if(coin.name == "tomenu")
+				if(button.name == "tomenu")
 					if(GlobalStore.state == 1 || GlobalStore.state == 5)
 				{
 					click_sound.Play();
@@ -418,8 +418,8 @@ public class menu_over : MonoBehaviour {
 				
 				// "next" responds only when its material is fully opaque. Its alpha is set
 				// elsewhere as the enabled indicator.
-				if(coin.name == "next")
-					if(coin.renderer.material.color.a == 1)
+				if(button.name == "next")
+					if(button.renderer.material.color.a == 1)
 					if(GlobalStore.state == 1 || GlobalStore.state == 5)
 						{
 							click_sound.Play();

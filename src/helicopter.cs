@@ -516,14 +516,14 @@ public class helicopter : MonoBehaviour
 
             if (Vector3.Distance(getted_box.transform.position, target_in.transform.position) < 3.5f*GlobalStore.physic_koef && Quaternion.Angle(getted_box.transform.rotation, target_in.transform.rotation) < 30f)
             {
-                GameObject targetBoxInInfinity = GetNearestTaggedObject ("Box_in", getted_box.transform.position + new Vector3(0, -7*GlobalStore.physic_koef, 0));
+                GameObject slotBelow = GetNearestTaggedObject ("Box_in", getted_box.transform.position + new Vector3(0, -7*GlobalStore.physic_koef, 0));
                 // A box fits only a slot whose mesh has exactly the same height.
                 if (((MeshFilter)getted_box.GetComponent( typeof(MeshFilter) )).mesh.bounds.size.y == ((MeshFilter)target_in.GetComponent( typeof(MeshFilter) )).mesh.bounds.size.y)
                 {
                     // The nearest slot 7·koef below the box must be this slot or more than 10·koef
                     // away, so a box is not set into the wrong slot when another one sits close
                     // beneath it.
-                    if (Vector3.Distance(targetBoxInInfinity.transform.position, getted_box.transform.position) > 10*GlobalStore.physic_koef || targetBoxInInfinity == target_in)
+                    if (Vector3.Distance(slotBelow.transform.position, getted_box.transform.position) > 10*GlobalStore.physic_koef || slotBelow == target_in)
                     {
                         Destroy(getted_box.GetComponent(typeof(HingeJoint)));
                         get_sound.Play();

@@ -5,20 +5,20 @@ public class rotor_collision : MonoBehaviour {
 	
 	DontDestroy GlobalStore;
 	
-	GameObject col;
+	GameObject iskry;
 	
 	public AudioSource electro_sound;
 	
 	public void Start (){
 	
-		col = GameObject.Find("iskry");
+		iskry = GameObject.Find("iskry");
 		GlobalStore = (DontDestroy) GameObject.Find("GlobalStore").GetComponent(typeof(DontDestroy));
 		// Damage restarts at 0 each time the scene loads.
 		GlobalStore.damage = 0;
 	}
 
 	public void OnTriggerExit ( Collider collision  ){
-		col.renderer.enabled = false;
+		iskry.renderer.enabled = false;
 	}
 	
 	public void OnTriggerStay ( Collider collision  ){
@@ -40,9 +40,9 @@ public class rotor_collision : MonoBehaviour {
 		{		
 			// The spark sits on the obstacle's bounds nearest the rotor. z is forced to -7 so it
 			// draws in front.
-			col.transform.position = collision.ClosestPointOnBounds(transform.position);
-			col.transform.position = new Vector3(col.transform.position.x, col.transform.position.y, -7);
-			col.renderer.enabled = true;
+			iskry.transform.position = collision.ClosestPointOnBounds(transform.position);
+			iskry.transform.position = new Vector3(iskry.transform.position.x, iskry.transform.position.y, -7);
+			iskry.renderer.enabled = true;
 			// Damage rises once per physics step while contact lasts, not once per hit.
 			GlobalStore.damage ++;
 			// The sound plays through while contact lasts, rather than restarting every step.
